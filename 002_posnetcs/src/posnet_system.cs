@@ -1308,12 +1308,11 @@ namespace posnet_cs
         }
 
         /// <summary>
-        /// This method is private, unlike the other form calls, so fmln and fmend are reachable
-        /// from outside while this one is not. "fh" is left out when "0", and "al" is left out when
-        /// empty.
+        /// Starts the non-fiscal form that fmln and fmend continue. "fh" is left out when "0", and
+        /// "al" is left out when empty.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U4)]
-        private static uint fmstart([MarshalAs(UnmanagedType.LPWStr)] string numer, [MarshalAs(UnmanagedType.LPWStr)] string fh, [MarshalAs(UnmanagedType.LPWStr)] string al)
+        public static uint fmstart([MarshalAs(UnmanagedType.LPWStr)] string numer, [MarshalAs(UnmanagedType.LPWStr)] string fh, [MarshalAs(UnmanagedType.LPWStr)] string al)
         {
             hRequest = IntPtr.Zero;
             hRequest = posnet.POS_CreateRequest(hLocalDevice, "formstart");
