@@ -1,7 +1,7 @@
 # Sourced by test.sh and start.sh: installs what is missing, builds everything, starts and stops the stand-in services.
 set -euo pipefail
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-PACKAGES="mono-complete xvfb xauth gcc"
+PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils"
 
 install_missing() {
     local missing=""
@@ -19,8 +19,23 @@ build() {
 }
 
 PIDS=()
+# waits until something listens on the port given
+wait_port() {
+    for _ in $(seq 1 100); do
+        (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null && return 0
+        sleep 0.2
+    done
+    echo "nothing listens on port $1" >&2
+    return 1
+}
+
 start_services() {
-    :
+    # the vehicle history site stand-in, reached by the WebView2 stand-in's chromium
+    HISTORIA_PORT=${HISTORIA_PORT:-5443}
+    dotnet "$ROOT/stubs/historia-pojazdu/bin/Debug/net10.0/HistoriaPojazdu.dll" --urls "https://127.0.0.1:$HISTORIA_PORT" >/dev/null 2>&1 &
+    PIDS+=($!)
+    export WEBVIEW2_ADDITIONAL_BROWSER_ARGUMENTS="--host-resolver-rules=\"MAP moj.gov.pl 127.0.0.1:$HISTORIA_PORT\" --ignore-certificate-errors"
+    wait_port "$HISTORIA_PORT"
 }
 
 stop_services() {

@@ -9,11 +9,12 @@ namespace Host
     /// "Namespace.Class.Method", then the arguments, separated by tabs. It invokes that public
     /// static method by reflection, as the host calls the exported function, and prints the return
     /// value and each out value. An array argument is its items joined by '|', an empty item
-    /// standing for null.
+    /// standing for null. A line naming a form class, then its constructor's arguments, opens that
+    /// form and runs it until it is closed.
     /// </summary>
     static class Program
     {
-        static readonly string[] Parts = { "posnet_cs" };
+        static readonly string[] Parts = { "posnet_cs", "brasator" };
 
         [STAThread]
         static int Main()
@@ -49,6 +50,13 @@ namespace Host
 
         static void Call(string[] fields)
         {
+            Type form = FindType(fields[0]);
+            if (form != null && typeof(System.Windows.Forms.Form).IsAssignableFrom(form))
+            {
+                System.Windows.Forms.Application.Run((System.Windows.Forms.Form)Activator.CreateInstance(form, fields.Skip(1).ToArray<object>()));
+                Console.WriteLine(fields[0] + " closed");
+                return;
+            }
             int dot = fields[0].LastIndexOf('.');
             Type type = FindType(fields[0].Substring(0, dot));
             string name = fields[0].Substring(dot + 1);
