@@ -9,12 +9,14 @@ namespace Host
     /// "Namespace.Class.Method", then the arguments, separated by tabs. It invokes that public
     /// static method by reflection, as the host calls the exported function, and prints the return
     /// value and each out value. An array argument is its items joined by '|', an empty item
-    /// standing for null. A line naming a form class, then its constructor's arguments, opens that
+    /// standing for null. "{name}" in an argument stands for the last value returned by the method of
+    /// that name or given out under that name, as the host passes one call's result to the next. A
+    /// line naming a form class, then its constructor's arguments, opens that
     /// form and runs it until it is closed.
     /// </summary>
     static class Program
     {
-        static readonly string[] Parts = { "posnet_cs", "brasator" };
+        static readonly string[] Parts = { "posnet_cs", "brasator", "KSeF" };
 
         [STAThread]
         static int Main()
@@ -37,6 +39,11 @@ namespace Host
             }
             return 0;
         }
+
+        static readonly System.Collections.Generic.Dictionary<string, object> Values = new System.Collections.Generic.Dictionary<string, object>();
+
+        static string Substitute(string text) =>
+            Values.Aggregate(text, (current, value) => current.Replace("{" + value.Key + "}", System.Convert.ToString(value.Value)));
 
         static Type FindType(string name) =>
             AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
@@ -72,13 +79,17 @@ namespace Host
             int given = 1;
             for (int i = 0; i < parameters.Length; i++)
                 if (!parameters[i].IsOut)
-                    args[i] = Convert(fields[given++], parameters[i].ParameterType);
+                    args[i] = Convert(Substitute(fields[given++]), parameters[i].ParameterType);
 
             object result = method.Invoke(null, args);
             Console.WriteLine(fields[0] + " = " + (method.ReturnType == typeof(void) ? "(void)" : result));
+            Values[name] = result;
             for (int i = 0; i < parameters.Length; i++)
                 if (parameters[i].IsOut)
+                {
                     Console.WriteLine("  " + parameters[i].Name + " = " + args[i]);
+                    Values[parameters[i].Name] = args[i];
+                }
         }
     }
 }
