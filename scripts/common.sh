@@ -1,7 +1,7 @@
 # Sourced by test.sh and start.sh: installs what is missing, builds everything, starts and stops the stand-in services.
 set -euo pipefail
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils"
+PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils openssl"
 
 install_missing() {
     local missing=""
@@ -36,6 +36,13 @@ start_services() {
     PIDS+=($!)
     export WEBVIEW2_ADDITIONAL_BROWSER_ARGUMENTS="--host-resolver-rules=\"MAP moj.gov.pl 127.0.0.1:$HISTORIA_PORT\" --ignore-certificate-errors"
     wait_port "$HISTORIA_PORT"
+
+    # the KSeF API 2.0 stand-in, with a KSeF token for a sample NIP
+    KSEF_PORT=${KSEF_PORT:-5080}
+    export KSEF_URL="http://127.0.0.1:$KSEF_PORT/" KSEF_NIP=${KSEF_NIP:-5260250274} KSEF_TOKEN=${KSEF_TOKEN:-TESTTOKEN}
+    dotnet "$ROOT/stubs/ksef-api/bin/Debug/net10.0/KsefApi.dll" --urls "http://127.0.0.1:$KSEF_PORT" --token "$KSEF_NIP=$KSEF_TOKEN" >/dev/null 2>&1 &
+    PIDS+=($!)
+    wait_port "$KSEF_PORT"
 }
 
 stop_services() {
