@@ -1,7 +1,7 @@
 # Sourced by test.sh and start.sh: installs what is missing, builds everything, starts and stops the stand-in services.
 set -euo pipefail
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils openssl"
+PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils openssl libgdiplus fonts-dejavu-core"
 
 install_missing() {
     local missing=""

@@ -8,6 +8,7 @@ using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.Core;
@@ -263,6 +264,7 @@ namespace Microsoft.Web.WebView2.WinForms
 
         public Task EnsureCoreWebView2Async(CoreWebView2Environment environment = null)
         {
+            InstallContext();
             if (starting == null)
                 starting = StartAsync();
             return starting;
@@ -300,15 +302,52 @@ namespace Microsoft.Web.WebView2.WinForms
         /// <summary>Runs the action on the control's UI thread, as the real control raises its events.</summary>
         internal void OnUi(Action action)
         {
-            if (IsHandleCreated && !IsDisposed && InvokeRequired)
-                BeginInvoke(action);
-            else if (!IsDisposed)
+            Action run = () =>
+            {
+                InstallContext();
                 action();
+            };
+            if (IsHandleCreated && !IsDisposed && InvokeRequired)
+                BeginInvoke(run);
+            else if (!IsDisposed)
+                run();
+        }
+
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts through one control made on the first UI
+        /// thread, so on a later UI thread the continuations of awaits never run. On the control's
+        /// own thread, before calling out, this puts a context in place that posts to the control.
+        /// </summary>
+        void InstallContext()
+        {
+            if (IsHandleCreated && !InvokeRequired && !(SynchronizationContext.Current is ControlContext))
+                SynchronizationContext.SetSynchronizationContext(new ControlContext(this));
+        }
+
+        sealed class ControlContext : SynchronizationContext
+        {
+            readonly Control control;
+
+            public ControlContext(Control control)
+            {
+                this.control = control;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                if (!control.IsDisposed)
+                    control.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state) => control.Invoke(d, state);
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
+            InstallContext();
             if (source != null)
                 EnsureCoreWebView2Async();
         }

@@ -40,14 +40,17 @@ namespace KSeF.Tests
             return file;
         }
 
-        public static void Run(string program, string arguments)
+        /// <summary>Runs a program to its end and returns what it printed; a failure throws.</summary>
+        public static string Run(string program, string arguments)
         {
-            using (var process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardError = true }))
+            using (var process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true }))
             {
+                string output = process.StandardOutput.ReadToEnd();
                 process.StandardError.ReadToEnd();
                 process.WaitForExit();
                 if (process.ExitCode != 0)
                     throw new InvalidOperationException(program + " " + arguments + " failed");
+                return output;
             }
         }
     }
