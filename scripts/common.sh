@@ -1,7 +1,7 @@
 # Sourced by test.sh and start.sh: installs what is missing, builds everything, starts and stops the stand-in services.
 set -euo pipefail
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils openssl libgdiplus fonts-dejavu-core"
+PACKAGES="mono-complete xvfb xauth gcc chromium poppler-utils openssl libgdiplus fonts-dejavu-core mariadb-server mariadb-client"
 
 install_missing() {
     local missing=""
@@ -43,9 +43,23 @@ start_services() {
     dotnet "$ROOT/stubs/ksef-api/bin/Debug/net10.0/KsefApi.dll" --urls "http://127.0.0.1:$KSEF_PORT" --token "$KSEF_NIP=$KSEF_TOKEN" >/dev/null 2>&1 &
     PIDS+=($!)
     wait_port "$KSEF_PORT"
+
+    # MariaDB under the Jet/Paradox stand-in: the "Bazy" folder is the database Bazy, made anew from the schema
+    if ! mysqladmin ping >/dev/null 2>&1; then
+        service mariadb start >/dev/null || service mysql start >/dev/null
+        MARIADB_STARTED=1
+    fi
+    mysql <<SQL
+DROP DATABASE IF EXISTS Bazy;
+CREATE DATABASE Bazy CHARACTER SET utf8mb4;
+CREATE USER IF NOT EXISTS 'paradox'@'localhost' IDENTIFIED BY 'paradox';
+GRANT ALL ON Bazy.* TO 'paradox'@'localhost';
+SQL
+    mysql Bazy < "$ROOT/stubs/oledb/schema.sql"
 }
 
 stop_services() {
+    [ -n "${MARIADB_STARTED:-}" ] && { service mariadb stop >/dev/null 2>&1 || service mysql stop >/dev/null 2>&1; } || true
     for pid in "${PIDS[@]:-}"; do
         [ -n "$pid" ] && kill "$pid" 2>/dev/null || true
     done

@@ -5,6 +5,8 @@ install_missing
 build >&2
 trap stop_services EXIT
 start_services
+# the sample invoice's rows in the Paradox tables (database Bazy)
+mysql Bazy < "$ROOT/examples/bazy.sql"
 cd "$ROOT/examples/Host/bin/Debug/net48"
 # a PKCS#12 certificate for InitcomXaDES, under the password KSeF.cs names
 [ -f cert.p12 ] || { openssl req -x509 -newkey rsa:2048 -nodes -keyout cert.key -out cert.pem -days 365 -subj "/CN=Jan Kowalski/serialNumber=TINPL-$KSEF_NIP" 2>/dev/null &&

@@ -1766,6 +1766,7 @@ namespace KSeF
                     }
 
                     fa.P_6 = DateTime.Parse(((DataRowView)bs.Current).Row["Data_sprzedazy"].ToString());
+                    fa.P_6Specified = true;
 
                         if (Convert.ToBoolean(((DataRowView)bs.Current).Row["Czy_korygujaca"]) == true)
                         {
