@@ -35,12 +35,8 @@ namespace KSeF
         /// </summary>
         public static byte[] EncryptRSA(byte[] data, string certificateFile)
         {
-            string text = File.ReadAllText(certificateFile);
-            StringBuilder base64 = new StringBuilder();
-            foreach (string line in text.Split('\n'))
-                if (!line.StartsWith("-----"))
-                    base64.Append(line.Trim());
-            X509Certificate certificate = new X509CertificateParser().ReadCertificate(Convert.FromBase64String(base64.ToString()));
+            byte[] der = Convert.FromBase64String(File.ReadAllText(certificateFile).Trim());
+            X509Certificate certificate = new X509CertificateParser().ReadCertificate(der);
             var oaep = new OaepEncoding(new RsaEngine(), new Sha256Digest(), new Sha256Digest(), null);
             oaep.Init(true, certificate.GetPublicKey());
             return oaep.ProcessBlock(data, 0, data.Length);
