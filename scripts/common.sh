@@ -18,6 +18,10 @@ build() {
     dotnet build "$ROOT/Parts.slnx" -nologo -v q
 }
 
+# Xvfb resets when its last client leaves and refuses a client that connects during the reset,
+# as one test process may while another one's first client leaves: it runs with -noreset.
+XVFB_SERVER_ARGS="-screen 0 1280x1024x24 -noreset"
+
 PIDS=()
 # waits until something listens on the port given
 wait_port() {

@@ -12,4 +12,4 @@ cd "$ROOT/examples/Host/bin/Debug/net48"
 [ -f cert.p12 ] || { openssl req -x509 -newkey rsa:2048 -nodes -keyout cert.key -out cert.pem -days 365 -subj "/CN=Jan Kowalski/serialNumber=TINPL-$KSEF_NIP" 2>/dev/null &&
     openssl pkcs12 -export -inkey cert.key -in cert.pem -out cert.p12 -passout 'pass:<CERTIFICATE_PASSWORD>' -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1; }
 export MONO_IOMAP=all
-xvfb-run -a mono Host.exe
+xvfb-run -a -s "$XVFB_SERVER_ARGS" mono Host.exe

@@ -5,4 +5,4 @@ install_missing
 build
 trap stop_services EXIT
 start_services
-xvfb-run -a dotnet test "$ROOT/Parts.slnx" --no-build -nologo
+xvfb-run -a -s "$XVFB_SERVER_ARGS" dotnet test "$ROOT/Parts.slnx" --no-build -nologo
