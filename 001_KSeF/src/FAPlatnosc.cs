@@ -98,6 +98,51 @@ namespace KSeF
             }
         }
 
+        public byte ZnacznikZaplatyCzesciowej
+        {
+            get
+            {
+                return this.znacznikZaplatyCzesciowejField;
+            }
+            set
+            {
+                this.znacznikZaplatyCzesciowejField = value;
+            }
+        }
+
+        /// <summary>
+        /// Must be true for ZnacznikZaplatyCzesciowej to appear; with the default false the marker
+        /// is omitted even if its value is non-zero.
+        /// </summary>
+        [XmlIgnore]
+        public bool ZnacznikZaplatyCzesciowejSpecified
+        {
+            get
+            {
+                return this.znacznikZaplatyCzesciowejFieldSpecified;
+            }
+            set
+            {
+                this.znacznikZaplatyCzesciowejFieldSpecified = value;
+            }
+        }
+
+        /// <summary>
+        /// Written after ZnacznikZaplatyCzesciowej and before TerminPlatnosci, as the schema orders
+        /// them, because XmlSerializer emits elements in declaration order of the public properties.
+        /// </summary>
+        public PlatnoscZaplataCzesciowa ZaplataCzesciowa
+        {
+            get
+            {
+                return this.zaplataCzesciowaFiels;
+            }
+            set
+            {
+                this.zaplataCzesciowaFiels = value;
+            }
+        }
+
         public PlatnoscTerminPlatnosci TerminPlatnosci
         {
             get
@@ -131,51 +176,6 @@ namespace KSeF
             set
             {
                 this.rachunekBankowyField = value;
-            }
-        }
-
-        /// <summary>
-        /// Written after RachunekBankowy because XmlSerializer emits elements in declaration order
-        /// of the public properties.
-        /// </summary>
-        public PlatnoscZaplataCzesciowa ZaplataCzesciowa
-        {
-            get
-            {
-                return this.zaplataCzesciowaFiels;
-            }
-            set
-            {
-                this.zaplataCzesciowaFiels = value;
-            }
-        }
-
-        public byte ZnacznikZaplatyCzesciowej
-        {
-            get
-            {
-                return this.znacznikZaplatyCzesciowejField;
-            }
-            set
-            {
-                this.znacznikZaplatyCzesciowejField = value;
-            }
-        }
-
-        /// <summary>
-        /// Must be true for ZnacznikZaplatyCzesciowej to appear; with the default false the marker
-        /// is omitted even if its value is non-zero.
-        /// </summary>
-        [XmlIgnore]
-        public bool ZnacznikZaplatyCzesciowejSpecified
-        {
-            get
-            {
-                return this.znacznikZaplatyCzesciowejFieldSpecified;
-            }
-            set
-            {
-                this.znacznikZaplatyCzesciowejFieldSpecified = value;
             }
         }
     }
@@ -237,17 +237,13 @@ namespace KSeF
     [DesignerCategory("code")]
     public class PlatnoscZaplataCzesciowa
     {
-        /// <summary>
-        /// ushort limits the amount to whole numbers from 0 to 65535; fractional or larger amounts
-        /// cannot be stored here.
-        /// </summary>
-        private ushort kwotaZaplatyCzesciowejField;
+        private decimal kwotaZaplatyCzesciowejField;
 
         private DateTime dataZaplatyCzesciowejField;
 
         private byte formaPlatnosciField;
 
-        public ushort KwotaZaplatyCzesciowej
+        public decimal KwotaZaplatyCzesciowej
         {
             get
             {

@@ -164,6 +164,30 @@ namespace KSeF {
         }
         
         /// <summary>
+        /// A reference type with a Specified flag. OkresFa is written only when it is non-null and
+        /// OkresFaSpecified is true. Reading sets the flag when the element is present.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute("OkresFa")]
+        public FaOkres OkresFa {
+            get {
+                return this.okresFaField;
+            }
+            set {
+                this.okresFaField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool OkresFaSpecified {
+            get {
+                return this.okresFaFieldSpecified;
+            }
+            set {
+                this.okresFaFieldSpecified = value;
+            }
+        }
+
+        /// <summary>
         /// Each amount from here to P_13_7 pairs with a Specified flag. The setters never touch the
         /// flag, so assigning P_13_1 alone leaves it out of the XML; set both. Decimals keep their
         /// scale: 100.50m is written as 100.50, and 100.5m as 100.5.
@@ -457,30 +481,6 @@ namespace KSeF {
             }
         }
         
-        /// <summary>
-        /// A reference type with a Specified flag. OkresFa is written only when it is non-null and
-        /// OkresFaSpecified is true. Reading sets the flag when the element is present.
-        /// </summary>
-        [System.Xml.Serialization.XmlElementAttribute("OkresFa")]
-        public FaOkres OkresFa {
-            get {
-                return this.okresFaField;
-            }
-            set {
-                this.okresFaField = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool OkresFaSpecified {
-            get {
-                return this.okresFaFieldSpecified;
-            }
-            set {
-                this.okresFaFieldSpecified = value;
-            }
-        }
-
         /// <summary>
         /// Each entry is written as a separate DodatkowyOpis element with no wrapper; a null array
         /// writes none.

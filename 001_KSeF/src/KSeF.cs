@@ -313,12 +313,12 @@ namespace KSeF
             catch (ApiException ex)
             {
                  KSeFHelpers.Log2("API EX: " + ex.Message);
-                 return statusSend.Result.ReferenceNumber;
+                 return "Błąd API";
              }
              catch (Exception ex)
              {
                  KSeFHelpers.Log2("EX: " + ex.Message);
-                 return statusSend.Result.ReferenceNumber;
+                 return "Błąd";
             }
             }
         #endregion
@@ -345,7 +345,7 @@ namespace KSeF
                 KSeFHelpers.Log2("EX: " + ex.Message);
             }
 
-           return "OK";
+           return "Błąd";
         }
         #endregion
 
@@ -489,13 +489,12 @@ namespace KSeF
             )
         {
             string plik = sciezka + "UPO-" + NrKSeFFa + ".xml";
-            GetUPOAsync(NrRefSesji, NrKSeFFa, plik );
-            Thread.Sleep(1500);
-            if (File.Exists(plik)) { return "OK"; } else { return "Błąd"; }
+            GetUPOAsync(NrRefSesji, NrKSeFFa, plik ).Wait();
+            if (File.Exists(plik) && upo?.Status == TaskStatus.RanToCompletion) { return "OK"; } else { return "Błąd"; }
 
         }
 
-        public static async void GetUPOAsync(string NrRefSesji,
+        public static async Task GetUPOAsync(string NrRefSesji,
                             string NrKSeFFa,
                             string plik
 
@@ -510,7 +509,7 @@ namespace KSeF
                 upo = Client.ApiV2SessionsInvoicesKsefUpoAsync(NrRefSesji,
                                                                NrKSeFFa, plik
                                                                );
-                await upo;
+                await upo.ConfigureAwait(false);
             }
             catch (ApiException ex)
             {
@@ -535,13 +534,12 @@ namespace KSeF
             )
         {
             string plik = sciezka + "FA-" + NrKSeFFa + ".xml";
-            PobierzFAAsync(NrKSeFFa, plik);
-            Thread.Sleep(1500);
-            if (File.Exists(plik)) { return "OK"; } else { return "Błąd"; }
+            PobierzFAAsync(NrKSeFFa, plik).Wait();
+            if (File.Exists(plik) && upo?.Status == TaskStatus.RanToCompletion) { return "OK"; } else { return "Błąd"; }
 
         }
 
-        public static async void PobierzFAAsync(
+        public static async Task PobierzFAAsync(
                              string NrKSeFFa,
                              string plik
 
@@ -556,7 +554,7 @@ namespace KSeF
                 upo = Client.ApiV2InvoicesKsefAsync(NrKSeFFa, plik
                                                     );
 
-                await upo;
+                await upo.ConfigureAwait(false);
             }
             catch (ApiException ex)
             {
@@ -711,6 +709,7 @@ namespace KSeF
             {
                 KSeFHelpers.Log2(ex.Message);
                 KSeFHelpers.Log2("FaEx" + plikFA);
+                recinv = null;
 
             }
 
@@ -798,7 +797,7 @@ namespace KSeF
                 }
 
 
-                header = header.Replace("XX/YY", faktura.Fa.P_2).Replace("FARodzaj", FARodz).Replace("KSeFNr", InvoiceKSeFNr);
+                header = header.Replace("XX/YY", WebUtility.HtmlEncode(faktura.Fa.P_2)).Replace("FARodzaj", FARodz).Replace("KSeFNr", InvoiceKSeFNr);
 
                 if (FARodz == "Faktura korygująca")
                 {
@@ -837,7 +836,7 @@ namespace KSeF
                        bufor2 = "";
                        bufor = "";
                     }
-                    header = header + Korekta.Replace("PKOREKTY", faktura.Fa.PrzyczynaKorekty).Replace("TSKOREKTY", PrzyczynaKor).Replace("DataW", faktura.Fa.DaneFaKorygowanej.DataWystFaKorygowanej.ToString("yyyy-MM-dd")).Replace("NRKOR", faktura.Fa.DaneFaKorygowanej.NrFaKorygowanej).Replace("KSEF", bufor2).Replace("NRKSeF", bufor);
+                    header = header + Korekta.Replace("PKOREKTY", WebUtility.HtmlEncode(faktura.Fa.PrzyczynaKorekty)).Replace("TSKOREKTY", PrzyczynaKor).Replace("DataW", faktura.Fa.DaneFaKorygowanej.DataWystFaKorygowanej.ToString("yyyy-MM-dd")).Replace("NRKOR", WebUtility.HtmlEncode(faktura.Fa.DaneFaKorygowanej.NrFaKorygowanej)).Replace("KSEF", bufor2).Replace("NRKSeF", WebUtility.HtmlEncode(bufor));
 
                 }
                
@@ -875,43 +874,43 @@ namespace KSeF
                 if (faktura.Podmiot2.DaneIdentyfikacyjne.NIPSpecified == true)
 
                 {
-                    header = header + Emitent.Replace("NIPS", faktura.Podmiot1.DaneIdentyfikacyjne.NIP).Replace("NazwaS", faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa).Replace("AdresS", faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2)
-                                                                        .Replace("NIPN", faktura.Podmiot2.DaneIdentyfikacyjne.NIP).Replace("NIP#N",  szukane [0]).Replace("NazwaN", faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa)
-                                                                        .Replace("AdresN", faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2)
-                                                                        .Replace("TELS", TS).Replace("TELN", TS2).Replace("Polska",  CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju)).Replace("<br/>JST/GV",JSTGV+Uwagi);
+                    header = header + Emitent.Replace("NIPS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.NIP)).Replace("NazwaS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa)).Replace("AdresS", WebUtility.HtmlEncode(faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2))
+                                                                        .Replace("NIPN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.NIP)).Replace("NIP#N",  szukane [0]).Replace("NazwaN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa))
+                                                                        .Replace("AdresN", WebUtility.HtmlEncode(faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2))
+                                                                        .Replace("TELS", WebUtility.HtmlEncode(TS)).Replace("TELN", WebUtility.HtmlEncode(TS2)).Replace("Polska",  WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju))).Replace("<br/>JST/GV",JSTGV+Uwagi);
                 }
 
                 if (faktura.Podmiot2.DaneIdentyfikacyjne.IDWewSpecified == true)
 
                 {
-                    header = header + Emitent.Replace("NIPS", faktura.Podmiot1.DaneIdentyfikacyjne.NIP).Replace("NazwaS", faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa).Replace("AdresS", faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2)
-                .Replace("NIPN", faktura.Podmiot2.DaneIdentyfikacyjne.IDWew).Replace("NIP#N", szukane[1]).Replace("NazwaN", faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa)
-                .Replace("AdresN", faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2)
-                .Replace("TELS", TS).Replace("TELN", TS2).Replace("Polska", CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju)).Replace("<br/>JST/GV", JSTGV + Uwagi);
+                    header = header + Emitent.Replace("NIPS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.NIP)).Replace("NazwaS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa)).Replace("AdresS", WebUtility.HtmlEncode(faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2))
+                .Replace("NIPN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.IDWew)).Replace("NIP#N", szukane[1]).Replace("NazwaN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa))
+                .Replace("AdresN", WebUtility.HtmlEncode(faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2))
+                .Replace("TELS", WebUtility.HtmlEncode(TS)).Replace("TELN", WebUtility.HtmlEncode(TS2)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju))).Replace("<br/>JST/GV", JSTGV + Uwagi);
                 }      
                 if (faktura.Podmiot2.DaneIdentyfikacyjne.NrVatUESpecified == true)
 
                 {
-                    header = header + Emitent.Replace("NIPS", faktura.Podmiot1.DaneIdentyfikacyjne.NIP).Replace("NazwaS", faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa).Replace("AdresS", faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2)
-                .Replace("NIPN", faktura.Podmiot2.DaneIdentyfikacyjne.NrVatUE).Replace("NIP#N", szukane[2]).Replace("NazwaN", faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa)
-                .Replace("AdresN", faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2)
-                .Replace("TELS", TS).Replace("TELN", TS2).Replace("Polska", CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju)).Replace("<br/>JST/GV", JSTGV + Uwagi);
+                    header = header + Emitent.Replace("NIPS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.NIP)).Replace("NazwaS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa)).Replace("AdresS", WebUtility.HtmlEncode(faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2))
+                .Replace("NIPN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.NrVatUE)).Replace("NIP#N", szukane[2]).Replace("NazwaN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa))
+                .Replace("AdresN", WebUtility.HtmlEncode(faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2))
+                .Replace("TELS", WebUtility.HtmlEncode(TS)).Replace("TELN", WebUtility.HtmlEncode(TS2)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju))).Replace("<br/>JST/GV", JSTGV + Uwagi);
                 }
                 if (faktura.Podmiot2.DaneIdentyfikacyjne.NrIDSpecified == true)
 
                 {
-                    header = header + Emitent.Replace("NIPS", faktura.Podmiot1.DaneIdentyfikacyjne.NIP).Replace("NazwaS", faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa).Replace("AdresS", faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2)
-                .Replace("NIPN", faktura.Podmiot2.DaneIdentyfikacyjne.NrID).Replace("NIP#N", szukane[3]).Replace("NazwaN", faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa)
-                .Replace("AdresN", faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2)
-                .Replace("TELS", TS).Replace("TELN", TS2).Replace("Polska", CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju)).Replace("<br/>JST/GV", JSTGV + Uwagi);
+                    header = header + Emitent.Replace("NIPS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.NIP)).Replace("NazwaS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa)).Replace("AdresS", WebUtility.HtmlEncode(faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2))
+                .Replace("NIPN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.NrID)).Replace("NIP#N", szukane[3]).Replace("NazwaN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa))
+                .Replace("AdresN", WebUtility.HtmlEncode(faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2))
+                .Replace("TELS", WebUtility.HtmlEncode(TS)).Replace("TELN", WebUtility.HtmlEncode(TS2)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju))).Replace("<br/>JST/GV", JSTGV + Uwagi);
                 }
                 if (faktura.Podmiot2.DaneIdentyfikacyjne.BrakIDSpecified == true)
 
                 {
-                    header = header + Emitent.Replace("NIPS", faktura.Podmiot1.DaneIdentyfikacyjne.NIP).Replace("NazwaS", faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa).Replace("AdresS", faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2)
-                .Replace("NIPN", "").Replace("NIP#N", szukane[4]).Replace("NazwaN", faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa)
-                .Replace("AdresN", faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2)
-                .Replace("TELS", TS).Replace("TELN", TS2).Replace("Polska", CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju)).Replace("<br/>JST/GV", JSTGV + Uwagi);
+                    header = header + Emitent.Replace("NIPS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.NIP)).Replace("NazwaS", WebUtility.HtmlEncode(faktura.Podmiot1.DaneIdentyfikacyjne.Nazwa)).Replace("AdresS", WebUtility.HtmlEncode(faktura.Podmiot1.Adres.AdresL1 + ", " + faktura.Podmiot1.Adres.AdresL2))
+                .Replace("NIPN", "").Replace("NIP#N", szukane[4]).Replace("NazwaN", WebUtility.HtmlEncode(faktura.Podmiot2.DaneIdentyfikacyjne.Nazwa))
+                .Replace("AdresN", WebUtility.HtmlEncode(faktura.Podmiot2.Adres.AdresL1 + ", " + faktura.Podmiot2.Adres.AdresL2))
+                .Replace("TELS", WebUtility.HtmlEncode(TS)).Replace("TELN", WebUtility.HtmlEncode(TS2)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot2.Adres.KodKraju))).Replace("<br/>JST/GV", JSTGV + Uwagi);
                 }
 
                 try
@@ -954,8 +953,8 @@ namespace KSeF
                         catch {adresik = ""; }
                         string Podmiot3 = File.ReadAllText("Podmiot3.tpl");
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.KodKraju != "PL")
-                        { string bufor = Podmiot3.Replace("Podmiot Inny", "Podmiot Inny " + (i + 1).ToString()).Replace("NIPID", todo).Replace("NIPO", todo2).Replace("NazwaO", faktura.Podmiot3[i].DaneIdentyfikacyjne.Nazwa)
-                        .Replace("AdresO", adresik).Replace("Polska", CountryUtils.PobierzNazweKraju(faktura.Podmiot3[i].Adres.KodKraju)).Replace("RolaO", Podmiot3IDetails[faktura.Podmiot3[i].Rola]);
+                        { string bufor = Podmiot3.Replace("Podmiot Inny", "Podmiot Inny " + (i + 1).ToString()).Replace("NIPID", todo).Replace("NIPO", WebUtility.HtmlEncode(todo2)).Replace("NazwaO", WebUtility.HtmlEncode(faktura.Podmiot3[i].DaneIdentyfikacyjne.Nazwa))
+                        .Replace("AdresO", WebUtility.HtmlEncode(adresik)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot3[i].Adres.KodKraju))).Replace("RolaO", Podmiot3IDetails[faktura.Podmiot3[i].Rola]);
                         header = header + bufor;
                         }
                     }
@@ -1001,22 +1000,22 @@ namespace KSeF
 
 
                 Pozycje = File.ReadAllText("Pozycje.tpl");
-                if (faktura.Fa.FaWiersz[0].P_9BSpecified) { header = header + Pozycje.Replace("PLN", faktura.Fa.KodWaluty).Replace("brutto/netto", "brutto"); }
-                if (faktura.Fa.FaWiersz[0].P_9ASpecified) { header = header + Pozycje.Replace("PLN", faktura.Fa.KodWaluty).Replace("brutto/netto", "netto"); }
+                if (faktura.Fa.FaWiersz[0].P_9BSpecified) { header = header + Pozycje.Replace("PLN", WebUtility.HtmlEncode(faktura.Fa.KodWaluty)).Replace("brutto/netto", "brutto"); }
+                if (faktura.Fa.FaWiersz[0].P_9ASpecified) { header = header + Pozycje.Replace("PLN", WebUtility.HtmlEncode(faktura.Fa.KodWaluty)).Replace("brutto/netto", "netto"); }
 
                string   Wpis = "";
                 for (int i = 0; i < faktura.Fa.FaWiersz.Length; i++)
                 {
                     Wpis = "<tr>\r\n                            <td>Lp</td>\r\n                            <td>NazwaT</td>\r\n                            <td class=\"text-right\">Cena</td>\r\n                            <td class=\"text-right\">Ilosc</td>\r\n                            <td class=\"text-right\">JM</td>\r\n                            <td class=\"text-right\">VAT</td>\r\n                            <td class=\"text-right\">Razem</td>\r\n                            </tr>";
-                    if (faktura.Fa.FaWiersz[0].P_9BSpecified) { header = header + Wpis.Replace("Lp", faktura.Fa.FaWiersz[i].NrWierszaFa.ToString()).Replace("NazwaT", faktura.Fa.FaWiersz[i].P_7).Replace("Cena", faktura.Fa.FaWiersz[i].P_9B.ToString("0.00")).Replace("Ilosc", faktura.Fa.FaWiersz[i].P_8B.ToString()).Replace("JM", faktura.Fa.FaWiersz[i].P_8A).Replace("VAT", faktura.Fa.FaWiersz[i].P_12).Replace("Razem", faktura.Fa.FaWiersz[i].P_11A.ToString("0.00")); Wpis = ""; }
-                    if (faktura.Fa.FaWiersz[0].P_9ASpecified) { header = header + Wpis.Replace("Lp", faktura.Fa.FaWiersz[i].NrWierszaFa.ToString()).Replace("NazwaT", faktura.Fa.FaWiersz[i].P_7).Replace("Cena", faktura.Fa.FaWiersz[i].P_9A.ToString("0.00")).Replace("Ilosc", faktura.Fa.FaWiersz[i].P_8B.ToString()).Replace("JM", faktura.Fa.FaWiersz[i].P_8A).Replace("VAT", faktura.Fa.FaWiersz[i].P_12).Replace("Razem", faktura.Fa.FaWiersz[i].P_11.ToString("0.00")); Wpis = ""; }
+                    if (faktura.Fa.FaWiersz[0].P_9BSpecified) { header = header + Wpis.Replace("Lp", faktura.Fa.FaWiersz[i].NrWierszaFa.ToString()).Replace("NazwaT", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_7)).Replace("Cena", faktura.Fa.FaWiersz[i].P_9B.ToString("0.00")).Replace("Ilosc", faktura.Fa.FaWiersz[i].P_8B.ToString()).Replace("JM", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_8A)).Replace("VAT", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_12)).Replace("Razem", faktura.Fa.FaWiersz[i].P_11A.ToString("0.00")); Wpis = ""; }
+                    if (faktura.Fa.FaWiersz[0].P_9ASpecified) { header = header + Wpis.Replace("Lp", faktura.Fa.FaWiersz[i].NrWierszaFa.ToString()).Replace("NazwaT", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_7)).Replace("Cena", faktura.Fa.FaWiersz[i].P_9A.ToString("0.00")).Replace("Ilosc", faktura.Fa.FaWiersz[i].P_8B.ToString()).Replace("JM", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_8A)).Replace("VAT", WebUtility.HtmlEncode(faktura.Fa.FaWiersz[i].P_12)).Replace("Razem", faktura.Fa.FaWiersz[i].P_11.ToString("0.00")); Wpis = ""; }
                 }
 
                     header = header + "</tbody></table></section>";
 
                     signX = "<!-- ====================== Ogółem ======================= -->\r\n                                <section class=\"section-data\"><div class=\"total-line\">\r\n                                <span class=\"label-data-info--name\">Kwota należności ogółem: </span>\r\n                                <span class=\"total-value\">KwotaO PLN</span>\r\n                                </div></section>";
 
-                    header = header + signX.Replace("KwotaO", faktura.Fa.P_15.ToString("0.00")).Replace("PLN",faktura.Fa.KodWaluty);
+                    header = header + signX.Replace("KwotaO", faktura.Fa.P_15.ToString("0.00")).Replace("PLN",WebUtility.HtmlEncode(faktura.Fa.KodWaluty));
                 
                         header = header + "<!-- ================= PODSUMOWANIE VAT ================= -->\r\n                            <section class=\"section-data\"><div class=\"line-basic\"></div>\r\n                            <span class=\"section-data__header\">Podsumowanie stawek podatku</span>\r\n                            <table class=\"table-basic\">\r\n                            <thead>\r\n                            <tr>\r\n                            <th width=\"5%\">Lp.</th>\r\n                            <th>Stawka VAT</th>\r\n                            <th>Podstawa netto</th>\r\n                            <th>Kwota VAT</th>\r\n                            <th>Wartość brutto</th>\r\n                            </tr>\r\n                            </thead>\r\n                            <tbody>";
                         
@@ -1069,7 +1068,7 @@ namespace KSeF
                             for (int l = 0; l <= faktura.Fa.DodatkowyOpis.Length - 1; l++)
                             {
                                 Podsumowanie = "<tr><td>LP</td><td class=\"text-right\">NRW</td><td class=\"text-right\">RINFO</td>\r\n                                  <td class=\"text-right\">TINFO</td></tr>";
-                                            header = header + Podsumowanie.Replace("LP", (l + 1).ToString()).Replace("NRW", faktura.Fa.DodatkowyOpis[l].NrWiersza).Replace("RINFO", faktura.Fa.DodatkowyOpis[l].Klucz).Replace("TINFO", faktura.Fa.DodatkowyOpis[l].Wartosc);
+                                            header = header + Podsumowanie.Replace("LP", (l + 1).ToString()).Replace("NRW", WebUtility.HtmlEncode(faktura.Fa.DodatkowyOpis[l].NrWiersza)).Replace("RINFO", WebUtility.HtmlEncode(faktura.Fa.DodatkowyOpis[l].Klucz)).Replace("TINFO", WebUtility.HtmlEncode(faktura.Fa.DodatkowyOpis[l].Wartosc));
                             }
                             header = header + "</tbody></table>";
                         }
@@ -1083,7 +1082,7 @@ namespace KSeF
                         {
                             bufor = "Brak zapłaty";
                             string SigBuilder = "<!-- ================= PAYMENT Przelew ================= -->\r\n                        <section class=\"section-data\"><div class=\"line-basic\"></div><span class=\"section-data__header\">Płatność</span>\r\n                        <table class=\"table-basic1\">\r\n                        <thead><tr>\r\n\t\t                <th class=\"table-basic1_th\">Status: </th><th class=\"table-basic1_td\">StatusZ</th><th style=\"border-top-style: hidden; width: 5%;\"></th><th style=\"border-top-style: hidden; width: 5%;\"></th>\t\t                \r\n\t\t                <th class=\"table-basic1_th\">Termin płatności: </th>\r\n\t\t                <th class=\"table-basic1_th\">Opis płatności: </th></tr></thead>\r\n                        <tbody><tr><td class=\"table-basic1_th\">Forma płatności:</td>\r\n                        <td class=\"table-basic1_td\">FormaP</td><td style=\"border-bottom-style: hidden;\"></td><td style=\"border-bottom-style: hidden;\"></td>\r\n\t\t                <td class=\"table-basic1_td\">DataT</td>\r\n                        <td class=\"table-basic1_td\">OpisP</td></tr></tbody></table></section>\r\n                        <div class=\"line-basic\"></div>\r\n                        <span class=\"section-data__header\">Numer rachunku bankowego</span>\r\n                        <table class=\"table-basic1\"><thead><tr>\r\n                        <th class=\"table-basic1_th\">Pełny numer rachunku: </th>\r\n                        <th class=\"table-basic1_td\">NrRachunkuB</th></tr></thead>\r\n                        <tbody><tr>\r\n\t\t                <td class=\"table-basic1_th\">Nazwa banku:</td>\r\n                        <td class=\"table-basic1_td\">NazwaB</td></tr><tr>\r\n\t\t                <td class=\"table-basic1_th\">Opis rachunku:</td>\r\n                        <td class=\"table-basic1_td\">OpisR</td></tr></tbody></table></section>";
-                            header = header + SigBuilder.Replace("StatusZ", bufor).Replace("DataT", faktura.Fa.Platnosc.TerminPlatnosci.Termin.ToString("yyyy-MM-dd")).Replace("FormaP", FormyPlat[(int)faktura.Fa.Platnosc.FormaPlatnosci]).Replace("OpisP", faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Ilosc.ToString() + " " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Jednostka + ", " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.ZdarzeniePoczatkowe).Replace("NrRachunkuB", faktura.Fa.Platnosc.RachunekBankowy.NrRB).Replace("NazwaB", faktura.Fa.Platnosc.RachunekBankowy.NazwaBanku).Replace("OpisR", faktura.Fa.Platnosc.RachunekBankowy.OpisRachunku);
+                            header = header + SigBuilder.Replace("StatusZ", bufor).Replace("DataT", faktura.Fa.Platnosc.TerminPlatnosci.Termin.ToString("yyyy-MM-dd")).Replace("FormaP", FormyPlat[(int)faktura.Fa.Platnosc.FormaPlatnosci]).Replace("OpisP", WebUtility.HtmlEncode(faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Ilosc.ToString() + " " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Jednostka + ", " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.ZdarzeniePoczatkowe)).Replace("NrRachunkuB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NrRB)).Replace("NazwaB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NazwaBanku)).Replace("OpisR", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.OpisRachunku));
 
                         }
                         else
@@ -1094,19 +1093,19 @@ namespace KSeF
 
 
                         string brejestry = "<!-- ================= REJESTRY ================= -->\r\n                            <section class=\"section-data\"><div class=\"line-basic\"></div>\r\n                            <span class=\"section-data__header\">Rejestry</span>\r\n                            <table class=\"table-basic\">\r\n                            <thead><tr><th>KRS</th><th>REGON</th><th>BDO</th></tr></thead>\r\n                            <tbody><tr><td>WKRS</td><td>WREGON</td><td>WBDO</td></tr>";
-                        header = header + brejestry.Replace("WKRS", faktura.Stopka.Rejestry.KRS).Replace("WREGON", faktura.Stopka.Rejestry.REGON)
-                               .Replace("WBDO", faktura.Stopka.Rejestry.BDO);
+                        header = header + brejestry.Replace("WKRS", WebUtility.HtmlEncode(faktura.Stopka.Rejestry.KRS)).Replace("WREGON", WebUtility.HtmlEncode(faktura.Stopka.Rejestry.REGON))
+                               .Replace("WBDO", WebUtility.HtmlEncode(faktura.Stopka.Rejestry.BDO));
                         header = header + "</tbody></table>";
                         signX = File.ReadAllText("QRcod.tpl");
                         header = header + signX.Replace("qrBase64", retqr).Replace("NRKSeF", InvoiceKSeFNr)
-                               .Replace("verificationUrl", url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash);
+                               .Replace("verificationUrl", WebUtility.HtmlEncode(url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash));
                         header = header + "</body></html>";
                     }
                     catch (NullReferenceException)
                     {
                         signX = File.ReadAllText("QRcod.tpl");
                         header = header + signX.Replace("qrBase64", retqr).Replace("NRKSeF", InvoiceKSeFNr)
-                               .Replace("verificationUrl", url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash);
+                               .Replace("verificationUrl", WebUtility.HtmlEncode(url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash));
                         header = header + "</body></html>";
                     }
 
@@ -1151,7 +1150,7 @@ namespace KSeF
                                                                                                                                                                                                                                                             p.NazwaStrukturyLogicznej)
                                                                          .Replace("KodForm", p.KodFormularza);
                 string upo2 = "<tr><td>LPD</td><td>NrKSeFD</td><td>NrFaD</td><td>NIPD</td><td>DataWD</td><td>DataPD</td><td>DataND</td><td>SkrotD</td>";
-                  WebView2Pdf.GeneratePdf((upo+ upo2.Replace("LPD","1").Replace("NrKSeFD",p.Dokument.NumerKSeFDokumentu).Replace("NrFaD",p.Dokument.NumerFaktury).Replace("NIPD", p.Dokument.NipSprzedawcy.ToString()).Replace("DataWD", p.Dokument.DataWystawieniaFaktury.ToString("dd-MM-yyyy")).
+                  WebView2Pdf.GeneratePdf((upo+ upo2.Replace("LPD","1").Replace("NrKSeFD",p.Dokument.NumerKSeFDokumentu).Replace("NrFaD",WebUtility.HtmlEncode(p.Dokument.NumerFaktury)).Replace("NIPD", p.Dokument.NipSprzedawcy.ToString()).Replace("DataWD", p.Dokument.DataWystawieniaFaktury.ToString("dd-MM-yyyy")).
                                                                                 Replace("DataPD", p.Dokument.DataPrzeslaniaDokumentu.ToString("dd-MM-yyyy")).Replace("DataND", p.Dokument.DataNadaniaNumeruKSeF.ToString("dd-MM-yyyy")).Replace("SkrotD", p.Dokument.SkrotDokumentu)
                                                                                +
                                                                                "</tr>"+
@@ -1194,9 +1193,9 @@ namespace KSeF
                 {
                     string[] tyou;
                     tyou = plik.Split('.');
-                    if (tyou[1] == "png") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Png);
-                    if (tyou[1] == "jpg") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    if (tyou[1] == "bmp") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Bmp);
+                    if (tyou[tyou.Length - 1] == "png") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Png);
+                    if (tyou[tyou.Length - 1] == "jpg") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    if (tyou[tyou.Length - 1] == "bmp") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Bmp);
 
                 }
 
@@ -1258,12 +1257,12 @@ namespace KSeF
                         KSeFHelpers.Log2("Niepoprawny numer KSeF: " + ilosc[i].KsefNumber);
                         continue;
                     }
-                    PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA);
+                    PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA).Wait();
                     Thread.Sleep(250);
                 }
                 while (fu.Result.HasMore == true)
                 {
-                    fu = PobierzFAOdDoAsync(ofset++, 10, fakturki);
+                    fu = PobierzFAOdDoAsync(++ofset, 10, fakturki);
                     ilosc = fu.Result.Invoices;
                     for (int i = 0; i <= fu.Result.Invoices.Count() - 1; i++)
                     {
@@ -1273,7 +1272,7 @@ namespace KSeF
                             KSeFHelpers.Log2("Niepoprawny numer KSeF: " + ilosc[i].KsefNumber);
                             continue;
                         }
-                        PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA);
+                        PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA).Wait();
                         Thread.Sleep(250);
                     }
                     if (fu.Result.HasMore == false) break;
@@ -1327,14 +1326,14 @@ namespace KSeF
                 KSeFHelpers.Log2("API EX: " + ex.Response);
 
 
-                f = f_ry.Result;
+                throw;
             }
             catch (Exception ex)
             {
                 KSeFHelpers.Log2("EX: " + ex.Message);
                 KSeFHelpers.Log2("EX: " + ex.StackTrace);
 
-                f = f_ry.Result;
+                throw;
             }
 
         return f;
@@ -1415,6 +1414,7 @@ namespace KSeF
 
                 cmd.Connection = conn;
 
+                using (conn)
                 using (OleDbDataAdapter adapter3 = new OleDbDataAdapter(SELECTString, conn))
                 {
 
@@ -2007,6 +2007,12 @@ namespace KSeF
                                     case "3":
 
                                         Wiersz.P_12 = "3";
+                                        fa.P_14_4 = fa.P_14_4 + WartosciowaVAT;
+                                        fa.P_13_4 = fa.P_13_4 + WariosciowaBrutto;
+
+                                        fa.P_13_4Specified = true;
+                                        fa.P_14_4Specified = true;
+
                                         fa.P_15 = fa.P_15 + WariosciowaWiersza;
 
                                         break;
@@ -2014,6 +2020,12 @@ namespace KSeF
                                     case "4":
 
                                         Wiersz.P_12 = "4";
+                                        fa.P_14_4 = fa.P_14_4 + WartosciowaVAT;
+                                        fa.P_13_4 = fa.P_13_4 + WariosciowaBrutto;
+
+                                        fa.P_13_4Specified = true;
+                                        fa.P_14_4Specified = true;
+
                                         fa.P_15 = fa.P_15 + WariosciowaWiersza;
 
                                         break;

@@ -65,32 +65,54 @@ namespace KSeF
             var webView = new WebView2 { Dock = DockStyle.Fill };
             form.Controls.Add(webView);
 
+            // An exception in the handlers below, or a PDF that was not written, is kept here and
+            // thrown once Application.Run returns.
+            Exception error = null;
+
             // WebView2 initialisation is deferred to Load because it needs the form's handle and
             // the message loop started by Application.Run.
             form.Load += async (s, e) =>
             {
-                await webView.EnsureCoreWebView2Async(null);
-
-                await webView.CoreWebView2
-                    .AddScriptToExecuteOnDocumentCreatedAsync(
-                        @"document.fonts && document.fonts.ready.then(() => {});");
-
-                // The handler is attached before NavigateToString, so the completion event of this
-                // navigation cannot be missed.
-                webView.CoreWebView2.NavigationCompleted += async (_, __) =>
+                try
                 {
-                    await webView.CoreWebView2.PrintToPdfAsync(outputPdf, null);
-                    // Closing the form ends Application.Run, which lets the worker thread finish
-                    // and Join return.
-                    form.Close();
-                };
+                    await webView.EnsureCoreWebView2Async(null);
 
-                webView.NavigateToString(html);
+                    await webView.CoreWebView2
+                        .AddScriptToExecuteOnDocumentCreatedAsync(
+                            @"document.fonts && document.fonts.ready.then(() => {});");
+
+                    // The handler is attached before NavigateToString, so the completion event of this
+                    // navigation cannot be missed.
+                    webView.CoreWebView2.NavigationCompleted += async (_, __) =>
+                    {
+                        try
+                        {
+                            if (!await webView.CoreWebView2.PrintToPdfAsync(outputPdf, null))
+                                error = new System.IO.IOException("PDF not written: " + outputPdf);
+                        }
+                        catch (Exception ex)
+                        {
+                            error = ex;
+                        }
+                        // Closing the form ends Application.Run, which lets the worker thread finish
+                        // and Join return.
+                        form.Close();
+                    };
+
+                    webView.NavigateToString(html);
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                    form.Close();
+                }
             };
 
             // Blocks this thread until the form closes; the awaited task completes only after
             // that.
             Application.Run(form);
+            if (error != null)
+                throw error;
         }
     }
 }

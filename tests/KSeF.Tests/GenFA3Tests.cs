@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using System.Xml.Serialization;
 using Xunit;
 
 namespace KSeF.Tests
@@ -35,6 +38,7 @@ namespace KSeF.Tests
             tables.Line(document, "Usługa serwisowa", 1, "23", 123.00m);
             tables.Line(document, "Książka", 2, "8", 54.00m);
             tables.Line(document, "Szkolenie", 1, "zw.", 200.00m);
+            tables.Line(document, "Przejazd", 1, "4", 104.00m);
 
             Faktura fa = ParadoxTables.GenFA3(number);
             Assert.Equal(number, fa.Fa.P_2);
@@ -44,11 +48,12 @@ namespace KSeF.Tests
             Assert.Equal("7740001454", fa.Podmiot2.DaneIdentyfikacyjne.NIP);
             Assert.Equal("ul. Długa 2/5", fa.Podmiot2.Adres.AdresL1);
             Assert.Equal("31-001 Kraków", fa.Podmiot2.Adres.AdresL2);
-            Assert.Equal(new[] { "Usługa serwisowa", "Książka", "Szkolenie" }, fa.Fa.FaWiersz.Select(w => w.P_7.Trim()));
+            Assert.Equal(new[] { "Usługa serwisowa", "Książka", "Szkolenie", "Przejazd" }, fa.Fa.FaWiersz.Select(w => w.P_7.Trim()));
             Assert.Equal((100.00m, 23.00m), (fa.Fa.P_13_1, fa.Fa.P_14_1));
             Assert.Equal((100.00m, 8.00m), (fa.Fa.P_13_2, fa.Fa.P_14_2));
             Assert.Equal(200.00m, fa.Fa.P_13_7);
-            Assert.Equal(431.00m, fa.Fa.P_15);
+            Assert.Equal((100.00m, 4.00m), (fa.Fa.P_13_4, fa.Fa.P_14_4));
+            Assert.Equal(535.00m, fa.Fa.P_15);
             Assert.Equal(6, fa.Fa.Platnosc.FormaPlatnosci);
             Assert.Equal("12 1020 1026 0000 1102 0000 1234", fa.Fa.Platnosc.RachunekBankowy.NrRB);
         }
@@ -121,6 +126,26 @@ namespace KSeF.Tests
             Assert.Equal(new DateTime(2026, 12, 15), fa.Fa.Platnosc.TerminPlatnosci.Termin);
             Assert.Equal(14, fa.Fa.Platnosc.TerminPlatnosci.TerminOpis.Ilosc);
             Assert.Equal("Dni", fa.Fa.Platnosc.TerminPlatnosci.TerminOpis.Jednostka);
+        }
+
+        [Fact]
+        public void InvoiceXml_KeepsThePeriodAndAPartialPayment_WhereTheSchemaPutsThem()
+        {
+            string xml = File.ReadAllText("faktura.xml")
+                .Replace("<P_6>2026-12-01</P_6>", "<OkresFa><P_6_Od>2026-11-01</P_6_Od><P_6_Do>2026-11-30</P_6_Do></OkresFa>")
+                .Replace("<Platnosc>", "<Platnosc><ZnacznikZaplatyCzesciowej>1</ZnacznikZaplatyCzesciowej><ZaplataCzesciowa><KwotaZaplatyCzesciowej>70000.50</KwotaZaplatyCzesciowej>" +
+                         "<DataZaplatyCzesciowej>2026-12-02</DataZaplatyCzesciowej><FormaPlatnosci>1</FormaPlatnosci></ZaplataCzesciowa>");
+            var serializer = new XmlSerializer(typeof(Faktura));
+            var faktura = (Faktura)serializer.Deserialize(new StringReader(xml));
+            Assert.Equal(70000.50m, faktura.Fa.Platnosc.ZaplataCzesciowa.KwotaZaplatyCzesciowej);
+
+            var written = new StringWriter();
+            serializer.Serialize(written, faktura);
+            XNamespace ns = "http://crd.gov.pl/wzor/2025/06/25/13775/";
+            XElement fa = XDocument.Parse(written.ToString()).Root.Element(ns + "Fa");
+            Assert.Equal(new[] { "KodWaluty", "P_1", "P_2", "OkresFa", "P_13_1" }, fa.Elements().Take(5).Select(e => e.Name.LocalName));
+            Assert.Equal(new[] { "ZnacznikZaplatyCzesciowej", "ZaplataCzesciowa", "TerminPlatnosci", "FormaPlatnosci" },
+                fa.Element(ns + "Platnosc").Elements().Select(e => e.Name.LocalName));
         }
 
         [Fact]

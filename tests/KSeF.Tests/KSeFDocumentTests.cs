@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 using ZXing;
 
@@ -39,6 +41,15 @@ namespace KSeF.Tests
             Assert.Contains("Usługa serwisowa", text);
             Assert.Contains("123.00 PLN", text);
             Assert.Contains("5260250274-20261201-0123456789AB-00", text);
+        }
+
+        [Fact]
+        public void GenFAPDF_ShowsInvoiceTextWithMarkup_AsText()
+        {
+            string folder = KSeFStandIn.NewFolder();
+            File.WriteAllText(folder + "fa.xml", File.ReadAllText("faktura.xml").Replace("Usługa serwisowa", "Kabel &lt;HDMI&gt; 2m"));
+            Assert.Equal("OK", KSeF.GenFAPDF(folder + "fa.pdf", folder + "fa.xml", Verification, ""));
+            Assert.Contains("Kabel <HDMI> 2m", PdfText(folder + "fa.pdf"));
         }
 
         [Fact]
@@ -82,6 +93,11 @@ namespace KSeF.Tests
             Assert.Equal("Bląd", KSeF.GenFAPDF(folder + "fa.pdf", folder + "brak.xml", Verification, ""));
             Assert.Equal("Błąd", KSeF.GenUPOPDF(folder + "brak.xml", folder + "upo.pdf"));
             Assert.False(File.Exists(folder + "fa.pdf"));
+
+            // A PDF that cannot be written is an error, not a wait without end.
+            var intoMissingFolder = Task.Run(() => KSeF.GenFAPDF(folder + "brak/fa.pdf", "faktura.xml", Verification, ""));
+            Assert.True(intoMissingFolder.Wait(TimeSpan.FromSeconds(60)), "GenFAPDF did not return");
+            Assert.Equal("Bląd", intoMissingFolder.Result);
         }
     }
 }

@@ -88,6 +88,8 @@ namespace KSeF.Tests
             Assert.Equal(session, upo.NumerReferencyjnySesji);
             Assert.Equal(ksefNumber, upo.Dokument.NumerKSeFDokumentu);
             Assert.Equal(number, upo.Dokument.NumerFaktury);
+            // A UPO that KSeF does not give is an error, even with an earlier one's file in place.
+            Assert.Equal("Błąd", KSeF.GetUPO("20260101-SO-0000000000-0000000000-00", ksefNumber, folder));
 
             Assert.Equal("OK", KSeF.PobierzFA(ksefNumber, folder));
             Assert.Equal(File.ReadAllText(invoice), File.ReadAllText(folder + "FA-" + ksefNumber + ".xml"));
@@ -95,6 +97,13 @@ namespace KSeF.Tests
             // The same invoice number again is a duplicate.
             KSeF.InitOnlineFA(folder + "sym.pem", invoice, out session, out reference);
             Assert.Equal(440, KSeF.StatusSesiiFA(session, reference, out ksefNumber, out hash));
+        }
+
+        [Fact]
+        public void SendFA_WhenTheSessionIsRefused_GivesTheErrorAnswer()
+        {
+            string folder = KSeFStandIn.Authenticate();
+            Assert.Equal("Błąd", KSeF.SendFA(KSeFStandIn.Invoice(folder, out _)));
         }
 
         [Fact]
