@@ -159,7 +159,7 @@ namespace brasator
             // is; only the PDF click depends on the count.
             if (e.IsSuccess && ok == 2)
             {
-                System.Threading.Thread.Sleep(4000);
+                await System.Threading.Tasks.Task.Delay(4000);
                 await this.webView2Control.ExecuteScriptAsync("document.getElementsByClassName('download-pdf-btn nforms-default-text nforms-bold-text nforms-text-link')[0].click();");
             }
             if (e.IsSuccess && ok == 3)
@@ -177,9 +177,10 @@ namespace brasator
             object sender,
             CoreWebView2InitializationCompletedEventArgs e)
         {
-            // CoreWebView2 is null until initialization completes, so DownloadStarting can only be
-            // hooked here.
-            webView2Control.CoreWebView2.DownloadStarting += CoreWebView2_DownloadStarting;
+            // CoreWebView2 is null until initialization completes, and stays null when it fails, so
+            // DownloadStarting can only be hooked here, after a successful one.
+            if (e.IsSuccess)
+                webView2Control.CoreWebView2.DownloadStarting += CoreWebView2_DownloadStarting;
 
         }
 
