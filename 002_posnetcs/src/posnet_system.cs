@@ -146,9 +146,7 @@ namespace posnet_cs
         [return: MarshalAs(UnmanagedType.U4)]
         public static uint setCOM([MarshalAs(UnmanagedType.LPWStr)] string port, [MarshalAs(UnmanagedType.LPWStr)] string pliklogu)
         {
-            // An exception is only shown to the user. After that, the result comes from
-            // POS_GetError on whatever hLocalDevice holds, which may still be the handle from an
-            // earlier open.
+            // An exception is shown to the user and the open reported as failed.
             try
             {
                 //tworze uchwyt dla systemu
@@ -161,6 +159,7 @@ namespace posnet_cs
             catch (Exception x)
             {
                 MessageBox.Show(x.Message);
+                return 1;
             }
             if (posnet.POS_GetError(hLocalDevice) != posnet.RSP_STATUS_OK)
             {
@@ -200,6 +199,7 @@ namespace posnet_cs
             catch (Exception x)
             {
                 Log2(x.Message);
+                return 1;
             }
             if (posnet.POS_GetError(hLocalDevice) != posnet.RSP_STATUS_OK)
             {
@@ -315,8 +315,8 @@ namespace posnet_cs
         {
             try
             {
-                // This uses a local request rather than the shared hRequest. Any exception is only
-                // logged, and the method then returns 0 as if it had succeeded.
+                // This uses a local request rather than the shared hRequest. Any exception is
+                // logged, and the method then returns 1.
                 IntPtr request = posnet.POS_CreateRequest(hLocalDevice, "ftrcfg");
 
                 posnet.POS_PushRequestParam(request, "cc", cc_kasjer);
@@ -355,9 +355,8 @@ namespace posnet_cs
             catch (Exception x)
             {
                 Log2(x.Message);
+                return 1;
             }
-            // Also reached after a caught exception, so a failure that throws still reports
-            // success.
             return 0;
         }
 
@@ -723,6 +722,7 @@ namespace posnet_cs
             catch (Exception x)
             {
                 Log2("Błąd: " + x.Message);
+                return 1;
             }
 
             return 0;
