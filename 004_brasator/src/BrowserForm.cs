@@ -143,7 +143,7 @@ namespace brasator
         {
             // Counts completed navigations: 1 is the search form, 2 the result page after
             // submitting, and 3 resets the count to 0 so the cycle can run again.
-            ok++;
+            navigationCount++;
             // insertText writes into whichever element has focus, so each focus call must come
             // before its insert; the text is entered as an edit, which raises the page's input
             // events.
@@ -155,16 +155,16 @@ namespace brasator
             await this.webView2Control.ExecuteScriptAsync("document.execCommand('insertText', false,'" + EscapeScript(_data) + "');");
             await this.webView2Control.ExecuteScriptAsync("document.getElementsByClassName('nforms-button')[0].click();");
 
-            // The fill-and-submit scripts above run on every navigation, whatever ok or IsSuccess
-            // is; only the PDF click depends on the count.
-            if (e.IsSuccess && ok == 2)
+            // The fill-and-submit scripts above run on every navigation, whatever navigationCount or
+            // IsSuccess is; only the PDF click depends on the count.
+            if (e.IsSuccess && navigationCount == 2)
             {
                 await System.Threading.Tasks.Task.Delay(4000);
                 await this.webView2Control.ExecuteScriptAsync("document.getElementsByClassName('download-pdf-btn nforms-default-text nforms-bold-text nforms-text-link')[0].click();");
             }
-            if (e.IsSuccess && ok == 3)
+            if (e.IsSuccess && navigationCount == 3)
             {
-                ok = 0;
+                navigationCount = 0;
             }
         }
 
@@ -196,7 +196,7 @@ namespace brasator
         }
 
         /// <summary>
-        /// Eveny that occires when the downloand starts
+        /// Event that occurs when the download starts
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -218,7 +218,7 @@ namespace brasator
         private string _vin;
         private string _data;
         private string _plik;
-        private int ok;
+        private int navigationCount;
 
         private List<CoreWebView2Frame> _webViewFrames = new List<CoreWebView2Frame>();
         private CoreWebView2CreationProperties _creationProperties = null;
