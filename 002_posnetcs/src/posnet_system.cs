@@ -41,7 +41,7 @@ namespace posnet_cs
         internal static extern int WSACleanup();
 
         const int IP_SUCCESS = 0;
-        const short VERSION = (2);
+        const short VERSION = 2;
 
         /// <summary>
         /// Records that Windows Sockets was started, so that closePOS knows to call WSACleanup.
@@ -215,7 +215,7 @@ namespace posnet_cs
         public static void closePOS()
         {
             // Zwolnienie uchwytu urządzenia
-            if ((hLocalDevice != IntPtr.Zero))
+            if (hLocalDevice != IntPtr.Zero)
             {
                 posnet.POS_CloseDevice(hLocalDevice);
                 hLocalDevice = IntPtr.Zero;
@@ -530,7 +530,6 @@ namespace posnet_cs
             {
                 return PrintStatus(posnet.POS_GetError(hLocalDevice));
             }
-            ;
             uint response = posnet.POS_PostRequest(hRequest, 0);
             if (PrintStatus(response) != posnet.RSP_STATUS_OK)
                 return response;
