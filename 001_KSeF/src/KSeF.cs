@@ -1402,12 +1402,12 @@ namespace KSeF
 
                 DataSet dataSet = new DataSet();
 
-                DataTable pr = new DataTable("dokumnety");
-                DataTable pr2 = new DataTable("sprzedaz");
-                DataTable pr3 = new DataTable("korekta");
-                dataSet.Tables.Add(pr);
-                dataSet.Tables.Add(pr2);
-                dataSet.Tables.Add(pr3);
+                DataTable dokumenty = new DataTable("dokumnety");
+                DataTable sprzedaz = new DataTable("sprzedaz");
+                DataTable korekta = new DataTable("korekta");
+                dataSet.Tables.Add(dokumenty);
+                dataSet.Tables.Add(sprzedaz);
+                dataSet.Tables.Add(korekta);
                 dataSet.EnforceConstraints = false;
 
                 OleDbCommand cmd = new OleDbCommand();
@@ -1415,23 +1415,23 @@ namespace KSeF
                 cmd.Connection = conn;
 
                 using (conn)
-                using (OleDbDataAdapter adapter3 = new OleDbDataAdapter(SELECTString, conn))
+                using (OleDbDataAdapter adapter = new OleDbDataAdapter(SELECTString, conn))
                 {
 
-                    adapter3.SelectCommand.Parameters.AddWithValue("FaNr", FaNr);
+                    adapter.SelectCommand.Parameters.AddWithValue("FaNr", FaNr);
 
 
-                    adapter3.Fill(pr);
+                    adapter.Fill(dokumenty);
 
                     cmd.CommandText = SELECTString2;
-                    adapter3.SelectCommand = cmd;
+                    adapter.SelectCommand = cmd;
 
-                    adapter3.Fill(pr2);
+                    adapter.Fill(sprzedaz);
 
                     cmd.CommandText = SELECTString3;
-                    adapter3.SelectCommand = cmd;
+                    adapter.SelectCommand = cmd;
 
-                    adapter3.Fill(pr3);
+                    adapter.Fill(korekta);
 
                     conn.Close();
                 }
@@ -1503,18 +1503,18 @@ namespace KSeF
                 }
 
 
-                if (pr.Rows.Count != 0)
+                if (dokumenty.Rows.Count != 0)
                 {
 
                     dataSet.Relations.Add(new DataRelation("dok_s",
-                        pr.Columns["DID"],
-                        pr2.Columns["ID_dokument"]));
+                        dokumenty.Columns["DID"],
+                        sprzedaz.Columns["ID_dokument"]));
 
                     dataSet.Relations["dok_s"].Nested = true;
 
                     BindingSource bs = new BindingSource();
                     bs.DataSource = dataSet;
-                    bs.DataMember = pr.TableName;
+                    bs.DataMember = dokumenty.TableName;
 
                     BindingSource bs2 = new BindingSource();
                     bs2.DataSource = bs;
@@ -1774,7 +1774,7 @@ namespace KSeF
                             fa.PrzyczynaKorekty = ((DataRowView)bs.Current).Row["Adnotacja"].ToString();
                             DaneFaKorygowanej f = new DaneFaKorygowanej();
 
-                            DataRow[] result = pr3.Select("ID =" + ((DataRowView)bs.Current).Row["ID_korygowanego"].ToString());
+                            DataRow[] result = korekta.Select("ID =" + ((DataRowView)bs.Current).Row["ID_korygowanego"].ToString());
 
                             f.NrFaKorygowanej = result[0]["Nr_dokumentu"].ToString();
 
@@ -1921,7 +1921,7 @@ namespace KSeF
 
                     fa.Platnosc = Platnosc;
 
-                    String stawki2;
+                    String stawka;
 
                         FAFaWiersz[] FAW = new FAFaWiersz[bs2.Count];
                         for (int p = 0; p <= bs2.Count - 1; p++)
@@ -1929,9 +1929,9 @@ namespace KSeF
                             bs2.Position = p;
                             FAFaWiersz Wiersz = new FAFaWiersz();
 
-                            stawki2 = ((DataRowView)bs2.Current).Row["Stawka_VAT"].ToString();
+                            stawka = ((DataRowView)bs2.Current).Row["Stawka_VAT"].ToString();
 
-                            if (stawki.Contains(stawki2))
+                            if (stawki.Contains(stawka))
                             {
                                 decimal Ilosc = Convert.ToDecimal(((DataRowView)bs2.Current).Row["Ilosc"]);
 
@@ -1939,19 +1939,19 @@ namespace KSeF
 
 
 
-                                decimal procVAT2;
-                                if ((stawki2 == "zw.") || (stawki2 == "nie podlega") || (stawki2 == "oo"))
-                                    procVAT2 = 0;
+                                decimal procVAT;
+                                if ((stawka == "zw.") || (stawka == "nie podlega") || (stawka == "oo"))
+                                    procVAT = 0;
                                 else
-                                    procVAT2 = Convert.ToDecimal(stawki2);
+                                    procVAT = Convert.ToDecimal(stawka);
 
-                                decimal WariosciowaWiersza = Ilosc * CenaJ;
+                                decimal WartoscWiersza = Ilosc * CenaJ;
 
-                                decimal WartosciowaVAT = Math.Round((WariosciowaWiersza * procVAT2 / (100 + procVAT2)), 2, MidpointRounding.ToEven);
+                                decimal WartoscVAT = Math.Round((WartoscWiersza * procVAT / (100 + procVAT)), 2, MidpointRounding.ToEven);
 
-                                decimal WariosciowaBrutto = Math.Round((WariosciowaWiersza * 100 / (100 + procVAT2)), 2, MidpointRounding.ToEven);
+                                decimal WartoscNetto = Math.Round((WartoscWiersza * 100 / (100 + procVAT)), 2, MidpointRounding.ToEven);
 
-                                WariosciowaWiersza = Math.Round(WariosciowaBrutto + WartosciowaVAT, 2, MidpointRounding.ToEven);
+                                WartoscWiersza = Math.Round(WartoscNetto + WartoscVAT, 2, MidpointRounding.ToEven);
 
 
 
@@ -1960,9 +1960,9 @@ namespace KSeF
                                 if (Ilosc < 0)
                                 {
                                     CenaJ = Math.Abs(CenaJ) * (-1);
-                                    WariosciowaWiersza = Math.Abs(WariosciowaWiersza) * (-1);
-                                    WartosciowaVAT = Math.Abs(WartosciowaVAT) * (-1);
-                                    WariosciowaBrutto = Math.Abs(WariosciowaBrutto) * (-1);
+                                    WartoscWiersza = Math.Abs(WartoscWiersza) * (-1);
+                                    WartoscVAT = Math.Abs(WartoscVAT) * (-1);
+                                    WartoscNetto = Math.Abs(WartoscNetto) * (-1);
                                     Ilosc = Math.Abs(Ilosc);
                                 }
 
@@ -1971,10 +1971,10 @@ namespace KSeF
                                 Wiersz.P_7 = ((DataRowView)bs2.Current).Row["M_Nazwa_towaru"]?.ToString() + " " + ((DataRowView)bs2.Current).Row["Info"]?.ToString();
                                 Wiersz.P_8A = ((DataRowView)bs2.Current).Row["M_Jm"]?.ToString();
                                 Wiersz.P_8B = Math.Round(Ilosc, 4);
-                                Wiersz.P_9A = Math.Round(WariosciowaBrutto, 2);
+                                Wiersz.P_9A = Math.Round(WartoscNetto, 2);
                                 Wiersz.P_9B = Math.Round(CenaJ, 2);
-                                Wiersz.P_11 = Math.Round(WariosciowaBrutto, 2);
-                                Wiersz.P_11A = Math.Round(WariosciowaBrutto + WartosciowaVAT, 2);
+                                Wiersz.P_11 = Math.Round(WartoscNetto, 2);
+                                Wiersz.P_11A = Math.Round(WartoscNetto + WartoscVAT, 2);
                                 Ilosc = 0;
                                 CenaJ = 0;
 
@@ -1993,91 +1993,91 @@ namespace KSeF
                                     Wiersz.P_11ASpecified = true;
                                 }
 
-                                switch (stawki2)
+                                switch (stawka)
                                 {
                                     case "0":
 
                                         Wiersz.P_12 = "0";
-                                        fa.P_13_6_1 = fa.P_13_6_1 + WariosciowaBrutto;
+                                        fa.P_13_6_1 = fa.P_13_6_1 + WartoscNetto;
                                         fa.P_13_6_1Specified = true;
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "3":
 
                                         Wiersz.P_12 = "3";
-                                        fa.P_14_4 = fa.P_14_4 + WartosciowaVAT;
-                                        fa.P_13_4 = fa.P_13_4 + WariosciowaBrutto;
+                                        fa.P_14_4 = fa.P_14_4 + WartoscVAT;
+                                        fa.P_13_4 = fa.P_13_4 + WartoscNetto;
 
                                         fa.P_13_4Specified = true;
                                         fa.P_14_4Specified = true;
 
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "4":
 
                                         Wiersz.P_12 = "4";
-                                        fa.P_14_4 = fa.P_14_4 + WartosciowaVAT;
-                                        fa.P_13_4 = fa.P_13_4 + WariosciowaBrutto;
+                                        fa.P_14_4 = fa.P_14_4 + WartoscVAT;
+                                        fa.P_13_4 = fa.P_13_4 + WartoscNetto;
 
                                         fa.P_13_4Specified = true;
                                         fa.P_14_4Specified = true;
 
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "5":
 
                                         Wiersz.P_12 = "5";
-                                        fa.P_14_3 = fa.P_14_3 + WartosciowaVAT;
-                                        fa.P_13_3 = fa.P_13_3 + WariosciowaBrutto;
+                                        fa.P_14_3 = fa.P_14_3 + WartoscVAT;
+                                        fa.P_13_3 = fa.P_13_3 + WartoscNetto;
 
                                         fa.P_13_3Specified = true;
                                         fa.P_14_3Specified = true;
 
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "7":
 
                                         Wiersz.P_12 = "7";
-                                        fa.P_14_2 = fa.P_14_2 + WartosciowaVAT;
-                                        fa.P_13_2 = fa.P_13_2 + WariosciowaBrutto;
+                                        fa.P_14_2 = fa.P_14_2 + WartoscVAT;
+                                        fa.P_13_2 = fa.P_13_2 + WartoscNetto;
 
                                         fa.P_13_2Specified = true;
                                         fa.P_14_2Specified = true;
 
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "8":
 
                                         Wiersz.P_12 = "8";
-                                        fa.P_14_2 = fa.P_14_2 + WartosciowaVAT;
+                                        fa.P_14_2 = fa.P_14_2 + WartoscVAT;
                                         fa.P_14_2Specified = true;
-                                        fa.P_13_2 = fa.P_13_2 + WariosciowaBrutto;
+                                        fa.P_13_2 = fa.P_13_2 + WartoscNetto;
                                         fa.P_13_2Specified = true;
 
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "22":
 
                                         Wiersz.P_12 = "22";
-                                        fa.P_14_1 = fa.P_14_1 + WartosciowaVAT;
+                                        fa.P_14_1 = fa.P_14_1 + WartoscVAT;
 
                                         fa.P_13_1Specified = true;
                                         fa.P_14_1Specified = true;
 
-                                        fa.P_13_1 = fa.P_13_1 + WariosciowaBrutto;
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_13_1 = fa.P_13_1 + WartoscNetto;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
@@ -2086,10 +2086,10 @@ namespace KSeF
                                         Wiersz.P_12 = "23";
                                         fa.P_13_1Specified = true;
                                         fa.P_14_1Specified = true;
-                                        fa.P_14_1 = fa.P_14_1 + WartosciowaVAT;
+                                        fa.P_14_1 = fa.P_14_1 + WartoscVAT;
 
-                                        fa.P_13_1 = fa.P_13_1 + WariosciowaBrutto;
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_13_1 = fa.P_13_1 + WartoscNetto;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
@@ -2098,16 +2098,16 @@ namespace KSeF
                                         Wiersz.P_12 = "oo";
                                         fa.P_14_4 = 0;
                                         fa.P_14_4Specified = true;
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
                                     case "zw.":
 
                                         Wiersz.P_12 = "zw";
-                                        fa.P_13_7 = fa.P_13_7 + WariosciowaBrutto;
+                                        fa.P_13_7 = fa.P_13_7 + WartoscNetto;
                                         fa.P_13_7Specified = true;
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
@@ -2115,7 +2115,7 @@ namespace KSeF
                                     case "nie podlega":
 
                                         Wiersz.P_12 = "np";
-                                        fa.P_15 = fa.P_15 + WariosciowaWiersza;
+                                        fa.P_15 = fa.P_15 + WartoscWiersza;
 
                                         break;
 
@@ -2125,9 +2125,9 @@ namespace KSeF
 
                                         break;
                                 }
-                                WariosciowaBrutto = 0;
-                                WariosciowaWiersza = 0;
-                                WartosciowaVAT = 0;
+                                WartoscNetto = 0;
+                                WartoscWiersza = 0;
+                                WartoscVAT = 0;
 
                         }
 
