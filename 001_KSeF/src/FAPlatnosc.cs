@@ -36,7 +36,7 @@ namespace KSeF
         /// <summary>
         /// Reference-typed children need no Specified flag: a null value is simply not serialized.
         /// </summary>
-        private PlatnoscZaplataCzesciowa zaplataCzesciowaFiels;
+        private PlatnoscZaplataCzesciowa zaplataCzesciowaField;
 
         private PlatnoscTerminPlatnosci terminPlatnosciField;
 
@@ -135,11 +135,11 @@ namespace KSeF
         {
             get
             {
-                return this.zaplataCzesciowaFiels;
+                return this.zaplataCzesciowaField;
             }
             set
             {
-                this.zaplataCzesciowaFiels = value;
+                this.zaplataCzesciowaField = value;
             }
         }
 

@@ -22,22 +22,22 @@ namespace KSeF
         public GetCertKey(string plikpem)
         {
            
-            var xx = new System.Security.Cryptography.X509Certificates.X509Certificate2(plikpem,"<CERTIFICATE_PASSWORD>");
-            string keyOID = xx.PublicKey.Oid.Value;
+            var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(plikpem,"<CERTIFICATE_PASSWORD>");
+            string keyOID = cert.PublicKey.Oid.Value;
             // An OID not listed below leaves all three fields unchanged.
             switch (keyOID)
             {
                 case "1.2.840.113549.1.1.1":
                     // Returns null when the certificate file carries no private key.
-                    keyrsa= System.Security.Cryptography.X509Certificates.RSACertificateExtensions.GetRSAPrivateKey(xx);                    
+                    keyrsa= System.Security.Cryptography.X509Certificates.RSACertificateExtensions.GetRSAPrivateKey(cert);                    
                     break;  
                   
                 case "1.2.840.10040.4.1":
-                    keydsa= System.Security.Cryptography.X509Certificates.DSACertificateExtensions.GetDSAPrivateKey(xx);                 
+                    keydsa= System.Security.Cryptography.X509Certificates.DSACertificateExtensions.GetDSAPrivateKey(cert);                 
                     break;  
                 
                 case "1.2.840.10045.2.1":
-                    keydecd=System.Security.Cryptography.X509Certificates.ECDsaCertificateExtensions.GetECDsaPrivateKey(xx);
+                    keydecd=System.Security.Cryptography.X509Certificates.ECDsaCertificateExtensions.GetECDsaPrivateKey(cert);
                     break;                                  
             }                       
         }        

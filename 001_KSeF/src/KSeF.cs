@@ -63,7 +63,7 @@ namespace KSeF
 
         #region " ASW "
 
-        static Task<KseF.KSeFOnline.QueryInvoicesMetadataResponse> f_ry;
+        static Task<KseF.KSeFOnline.QueryInvoicesMetadataResponse> metadaneFaktur;
 
         #endregion
 
@@ -643,13 +643,13 @@ namespace KSeF
                 openreq.FormCode.SystemCode = "FA (3)";
                 openreq.FormCode.SchemaVersion = "1-0E";
                 openreq.FormCode.Value = "FA";
-                using (AesCryptoServiceProvider asym = new AesCryptoServiceProvider())
+                using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider())
                 {
                     // Generate AES symetric encryption key and encryption data
-                    asym.GenerateKey();
-                    asym.GenerateIV();
-                    AESKey = asym.Key;
-                    AESIV = asym.IV;
+                    aes.GenerateKey();
+                    aes.GenerateIV();
+                    AESKey = aes.Key;
+                    AESIV = aes.IV;
                     using (FileStream encrStream = new FileStream(plikFA + ".aes", FileMode.Create))
                     {
                         using (var aesCryptoProvider = new AesManaged())
@@ -668,8 +668,8 @@ namespace KSeF
                             }
                         }
                     }
-                    openreq.Encryption.EncryptedSymmetricKey = Convert.ToBase64String(KSeFHelpers.EncryptRSA(asym.Key, plikpem));
-                    openreq.Encryption.InitializationVector = Convert.ToBase64String(asym.IV);
+                    openreq.Encryption.EncryptedSymmetricKey = Convert.ToBase64String(KSeFHelpers.EncryptRSA(aes.Key, plikpem));
+                    openreq.Encryption.InitializationVector = Convert.ToBase64String(aes.IV);
                 }
                 return openreq;
             }
@@ -685,22 +685,22 @@ namespace KSeF
             SendInvoiceRequest recinv = new SendInvoiceRequest();
             try
             {
-                byte[] encrytpedBytes = File.ReadAllBytes(plikFA + ".aes");
+                byte[] encryptedBytes = File.ReadAllBytes(plikFA + ".aes");
                 byte[] clearBytes = File.ReadAllBytes(plikFA);
 
 
                recinv.InvoiceSize = clearBytes.Length;
-               recinv.EncryptedInvoiceSize = encrytpedBytes.Length;
+               recinv.EncryptedInvoiceSize = encryptedBytes.Length;
 
                 using (SHA256 mySHA256 = SHA256.Create())
                 {
                     recinv.InvoiceHash = Convert.ToBase64String(mySHA256.ComputeHash(clearBytes));
 
-                    recinv.EncryptedInvoiceHash = Convert.ToBase64String(mySHA256.ComputeHash(encrytpedBytes));
+                    recinv.EncryptedInvoiceHash = Convert.ToBase64String(mySHA256.ComputeHash(encryptedBytes));
                 };
 
 
-                    recinv.EncryptedInvoiceContent = Convert.ToBase64String(encrytpedBytes);
+                    recinv.EncryptedInvoiceContent = Convert.ToBase64String(encryptedBytes);
 
                 return recinv;
 
@@ -763,8 +763,8 @@ namespace KSeF
 
                 }
 
-                string veryfikacja = url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash;
-                retqr = Convert.ToBase64String(new PngByteQRCode(QRCodeGenerator.GenerateQrCode(new PayloadGenerator.Url(veryfikacja), QRCodeGenerator.ECCLevel.H)).GetGraphic(6));
+                string weryfikacja = url + faktura.Podmiot1.DaneIdentyfikacyjne.NIP + "/" + faktura.Fa.P_1.ToString("dd-MM-yyyy") + "/" + hash;
+                retqr = Convert.ToBase64String(new PngByteQRCode(QRCodeGenerator.GenerateQrCode(new PayloadGenerator.Url(weryfikacja), QRCodeGenerator.ECCLevel.H)).GetGraphic(6));
 
 
                 header = File.ReadAllText("header.tpl");
@@ -915,34 +915,34 @@ namespace KSeF
 
                 try
                 {
-                    string todo = "";
-                    string todo2 = "";
+                    string rodzajId = "";
+                    string identyfikator = "";
                     for (int i = 0; i <= faktura.Podmiot3.Length - 1; i++)
                     {
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.NIPSpecified)
                         {
-                            todo = znaleziono[0];
-                            todo2 = faktura.Podmiot3[i].DaneIdentyfikacyjne.NIP;
+                            rodzajId = znaleziono[0];
+                            identyfikator = faktura.Podmiot3[i].DaneIdentyfikacyjne.NIP;
                         }
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.NrVatUESpecified)
                         {
-                            todo = znaleziono[1];
-                            todo2 = faktura.Podmiot3[i].DaneIdentyfikacyjne.NrVatUE;
+                            rodzajId = znaleziono[1];
+                            identyfikator = faktura.Podmiot3[i].DaneIdentyfikacyjne.NrVatUE;
                         }
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.IDWewSpecified)
                         {
-                            todo = znaleziono[2];
-                            todo2 = faktura.Podmiot3[i].DaneIdentyfikacyjne.IDWew;
+                            rodzajId = znaleziono[2];
+                            identyfikator = faktura.Podmiot3[i].DaneIdentyfikacyjne.IDWew;
                         }
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.NrIDSpecified)
                         {
-                            todo = znaleziono[3];
-                            todo2 = faktura.Podmiot3[i].DaneIdentyfikacyjne.NrID;
+                            rodzajId = znaleziono[3];
+                            identyfikator = faktura.Podmiot3[i].DaneIdentyfikacyjne.NrID;
                         }
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.BrakIDSpecified)
                         {
-                            todo = znaleziono[4];
-                            todo2 = faktura.Podmiot3[i].DaneIdentyfikacyjne.BrakID;
+                            rodzajId = znaleziono[4];
+                            identyfikator = faktura.Podmiot3[i].DaneIdentyfikacyjne.BrakID;
                         }
                         string adresik="";
                         try
@@ -953,7 +953,7 @@ namespace KSeF
                         catch {adresik = ""; }
                         string Podmiot3 = File.ReadAllText("Podmiot3.tpl");
                         if (faktura.Podmiot3[i].DaneIdentyfikacyjne.KodKraju != "PL")
-                        { string bufor = Podmiot3.Replace("Podmiot Inny", "Podmiot Inny " + (i + 1).ToString()).Replace("NIPID", todo).Replace("NIPO", WebUtility.HtmlEncode(todo2)).Replace("NazwaO", WebUtility.HtmlEncode(faktura.Podmiot3[i].DaneIdentyfikacyjne.Nazwa))
+                        { string bufor = Podmiot3.Replace("Podmiot Inny", "Podmiot Inny " + (i + 1).ToString()).Replace("NIPID", rodzajId).Replace("NIPO", WebUtility.HtmlEncode(identyfikator)).Replace("NazwaO", WebUtility.HtmlEncode(faktura.Podmiot3[i].DaneIdentyfikacyjne.Nazwa))
                         .Replace("AdresO", WebUtility.HtmlEncode(adresik)).Replace("Polska", WebUtility.HtmlEncode(CountryUtils.PobierzNazweKraju(faktura.Podmiot3[i].Adres.KodKraju))).Replace("RolaO", Podmiot3IDetails[faktura.Podmiot3[i].Rola]);
                         header = header + bufor;
                         }
@@ -1191,11 +1191,11 @@ namespace KSeF
 
                 using (Image qrImage = Image.FromStream(new MemoryStream(retqr)))
                 {
-                    string[] tyou;
-                    tyou = plik.Split('.');
-                    if (tyou[tyou.Length - 1] == "png") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Png);
-                    if (tyou[tyou.Length - 1] == "jpg") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    if (tyou[tyou.Length - 1] == "bmp") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Bmp);
+                    string[] czesci;
+                    czesci = plik.Split('.');
+                    if (czesci[czesci.Length - 1] == "png") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Png);
+                    if (czesci[czesci.Length - 1] == "jpg") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    if (czesci[czesci.Length - 1] == "bmp") qrImage.Save(plik, System.Drawing.Imaging.ImageFormat.Bmp);
 
                 }
 
@@ -1247,35 +1247,35 @@ namespace KSeF
                 
             int ofset=0;
 
-            Task<QueryInvoicesMetadataResponse> fu = PobierzFAOdDoAsync(ofset, 10, fakturki);
-                InvoiceMetadata[] ilosc = fu.Result.Invoices;
-                for (int i = 0; i <= fu.Result.Invoices.Count() - 1; i++)
+            Task<QueryInvoicesMetadataResponse> wynik = PobierzFAOdDoAsync(ofset, 10, fakturki);
+                InvoiceMetadata[] faktury = wynik.Result.Invoices;
+                for (int i = 0; i <= wynik.Result.Invoices.Count() - 1; i++)
                 {
-                    string nazwaFA = "FA-" + ilosc[i].KsefNumber + ".xml";
+                    string nazwaFA = "FA-" + faktury[i].KsefNumber + ".xml";
                     if (!NazwaPlikuPoprawna(nazwaFA))
                     {
-                        KSeFHelpers.Log2("Niepoprawny numer KSeF: " + ilosc[i].KsefNumber);
+                        KSeFHelpers.Log2("Niepoprawny numer KSeF: " + faktury[i].KsefNumber);
                         continue;
                     }
-                    PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA).Wait();
+                    PobierzFAAsync(faktury[i].KsefNumber, gdzie + nazwaFA).Wait();
                     Thread.Sleep(250);
                 }
-                while (fu.Result.HasMore == true)
+                while (wynik.Result.HasMore == true)
                 {
-                    fu = PobierzFAOdDoAsync(++ofset, 10, fakturki);
-                    ilosc = fu.Result.Invoices;
-                    for (int i = 0; i <= fu.Result.Invoices.Count() - 1; i++)
+                    wynik = PobierzFAOdDoAsync(++ofset, 10, fakturki);
+                    faktury = wynik.Result.Invoices;
+                    for (int i = 0; i <= wynik.Result.Invoices.Count() - 1; i++)
                     {
-                        string nazwaFA = "FA-" + ilosc[i].KsefNumber + ".xml";
+                        string nazwaFA = "FA-" + faktury[i].KsefNumber + ".xml";
                         if (!NazwaPlikuPoprawna(nazwaFA))
                         {
-                            KSeFHelpers.Log2("Niepoprawny numer KSeF: " + ilosc[i].KsefNumber);
+                            KSeFHelpers.Log2("Niepoprawny numer KSeF: " + faktury[i].KsefNumber);
                             continue;
                         }
-                        PobierzFAAsync(ilosc[i].KsefNumber, gdzie + nazwaFA).Wait();
+                        PobierzFAAsync(faktury[i].KsefNumber, gdzie + nazwaFA).Wait();
                         Thread.Sleep(250);
                     }
-                    if (fu.Result.HasMore == false) break;
+                    if (wynik.Result.HasMore == false) break;
                 }
                 return "OK";
          
@@ -1313,10 +1313,10 @@ namespace KSeF
 
             httpCli.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AuthToken);
 
-            await (f_ry = Client.ApiV2InvoicesQueryMetadataAsync(ofset,
+            await (metadaneFaktur = Client.ApiV2InvoicesQueryMetadataAsync(ofset,
                                                                     strona, 
                                                                  infl));
-                f = f_ry.Result;
+                f = metadaneFaktur.Result;
             }
 
             
