@@ -1082,13 +1082,13 @@ namespace KSeF
                         {
                             bufor = "Brak zapłaty";
                             string SigBuilder = "<!-- ================= PAYMENT Przelew ================= -->\r\n                        <section class=\"section-data\"><div class=\"line-basic\"></div><span class=\"section-data__header\">Płatność</span>\r\n                        <table class=\"table-basic1\">\r\n                        <thead><tr>\r\n\t\t                <th class=\"table-basic1_th\">Status: </th><th class=\"table-basic1_td\">StatusZ</th><th style=\"border-top-style: hidden; width: 5%;\"></th><th style=\"border-top-style: hidden; width: 5%;\"></th>\t\t                \r\n\t\t                <th class=\"table-basic1_th\">Termin płatności: </th>\r\n\t\t                <th class=\"table-basic1_th\">Opis płatności: </th></tr></thead>\r\n                        <tbody><tr><td class=\"table-basic1_th\">Forma płatności:</td>\r\n                        <td class=\"table-basic1_td\">FormaP</td><td style=\"border-bottom-style: hidden;\"></td><td style=\"border-bottom-style: hidden;\"></td>\r\n\t\t                <td class=\"table-basic1_td\">DataT</td>\r\n                        <td class=\"table-basic1_td\">OpisP</td></tr></tbody></table></section>\r\n                        <div class=\"line-basic\"></div>\r\n                        <span class=\"section-data__header\">Numer rachunku bankowego</span>\r\n                        <table class=\"table-basic1\"><thead><tr>\r\n                        <th class=\"table-basic1_th\">Pełny numer rachunku: </th>\r\n                        <th class=\"table-basic1_td\">NrRachunkuB</th></tr></thead>\r\n                        <tbody><tr>\r\n\t\t                <td class=\"table-basic1_th\">Nazwa banku:</td>\r\n                        <td class=\"table-basic1_td\">NazwaB</td></tr><tr>\r\n\t\t                <td class=\"table-basic1_th\">Opis rachunku:</td>\r\n                        <td class=\"table-basic1_td\">OpisR</td></tr></tbody></table></section>";
-                            header = header + SigBuilder.Replace("StatusZ", bufor).Replace("DataT", faktura.Fa.Platnosc.TerminPlatnosci.Termin.ToString("yyyy-MM-dd")).Replace("FormaP", FormyPlat[(int)faktura.Fa.Platnosc.FormaPlatnosci]).Replace("OpisP", WebUtility.HtmlEncode(faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Ilosc.ToString() + " " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Jednostka + ", " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.ZdarzeniePoczatkowe)).Replace("NrRachunkuB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NrRB)).Replace("NazwaB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NazwaBanku)).Replace("OpisR", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.OpisRachunku));
+                            header = header + SigBuilder.Replace("StatusZ", bufor).Replace("DataT", faktura.Fa.Platnosc.TerminPlatnosci.Termin.ToString("yyyy-MM-dd")).Replace("FormaP", FormyPlat[faktura.Fa.Platnosc.FormaPlatnosci]).Replace("OpisP", WebUtility.HtmlEncode(faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Ilosc.ToString() + " " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.Jednostka + ", " + faktura.Fa.Platnosc.TerminPlatnosci.TerminOpis.ZdarzeniePoczatkowe)).Replace("NrRachunkuB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NrRB)).Replace("NazwaB", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.NazwaBanku)).Replace("OpisR", WebUtility.HtmlEncode(faktura.Fa.Platnosc.RachunekBankowy.OpisRachunku));
 
                         }
                         else
                         { bufor = "Zapłacono";
                             string SigBuilder="<!-- ================= PAYMENT Gotówka ================= -->\r\n                    <section class=\"section-data\"><div class=\"line-basic\"></div><span class=\"section-data__header\">Płatność</span>\r\n                    <table class=\"table-basic1\"><thead><tr>\r\n\t\t            <th class=\"table-basic1_th\">Status: </th>\r\n                    <th class=\"table-basic1_td\">StatusZ</th>\r\n                    </tr></thead><tbody><tr>\r\n\t\t            <td class=\"table-basic1_th\">Data zapłaty:</td>\r\n                    <td class=\"table-basic1_td\">DataZ</td>\r\n\t\t            </tr><tr>\r\n\t\t            <td class=\"table-basic1_th\">Forma płatności:</td>\r\n                    <td class=\"table-basic1_td\">FormaZ</td>\r\n                    </tr></tbody></table></section>";
-                            header = header + SigBuilder.Replace("StatusZ",bufor).Replace("DataZ", faktura.Fa.Platnosc.DataZaplaty.ToString("yyyy-MM-dd")).Replace("FormaZ", FormyPlat[(int)faktura.Fa.Platnosc.FormaPlatnosci]);
+                            header = header + SigBuilder.Replace("StatusZ",bufor).Replace("DataZ", faktura.Fa.Platnosc.DataZaplaty.ToString("yyyy-MM-dd")).Replace("FormaZ", FormyPlat[faktura.Fa.Platnosc.FormaPlatnosci]);
 }
 
 
@@ -1155,7 +1155,7 @@ namespace KSeF
                                                                                +
                                                                                "</tr>"+
                                                                                 "</table></body></html>"
-                                                                                ).ToString(),
+                                                                                ),
                                                                                 plikpdf);
 
 
@@ -2215,13 +2215,13 @@ namespace KSeF
             catch (OleDbException e)
             {
                 KSeFHelpers.Log2(e.Message);
-                KSeFHelpers.Log2((e.StackTrace));
+                KSeFHelpers.Log2(e.StackTrace);
                 return -1;
             }
             catch (System.IndexOutOfRangeException e)
             {
                 KSeFHelpers.Log2(e.Message);
-                KSeFHelpers.Log2((e.StackTrace));
+                KSeFHelpers.Log2(e.StackTrace);
                 return -1;
             }
             catch (Exception ex)
